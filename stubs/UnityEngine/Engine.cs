@@ -110,7 +110,7 @@ namespace UnityEngine {
 			bool text = type == typeof(TextAsset);
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + (text ? ".txt" : ".png"));
 			if (!File.Exists(file)) return null;
-			return text ? new TextAsset { name = path, text = File.ReadAllText(file) } : new Texture2D { name = path };
+			return text ? new TextAsset { text = File.ReadAllText(file) } : new Texture2D();
 		}
 	}
 }

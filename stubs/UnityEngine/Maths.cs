@@ -37,9 +37,9 @@ namespace UnityEngine {
 	public struct Bounds { public Vector3 size; }
 	public struct Plane { }
 
+	// Nothing is laid out, so a rectangle keeps nothing.
 	public struct Rect {
-		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(float x, float y, float width, float height) { }
 	}
 
 	public record struct Color(float r, float g, float b, float a) {

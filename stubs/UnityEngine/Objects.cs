@@ -17,18 +17,17 @@ namespace UnityEngine {
 		// A destroyed object reads as false, as a missing one does.
 		public static implicit operator bool(Object o) { return o != null && !o.destroyed; }
 
-		// Copies the object of a component or game object, with every component's field values.
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
-			GameObject copy = new GameObject(source.name + "(Clone)");
+		// Copies the component's object with every component's field values.
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Component {
+			GameObject copy = new GameObject(original.gameObject.name + "(Clone)");
 			copy.transform.position = position;
-			foreach (Component c in source.components) {
+			foreach (Component c in original.gameObject.components) {
 				Component clone = (Component)c.MemberwiseClone();
 				clone.gameObject = copy;
 				if (clone is MonoBehaviour b) b.awoken = b.started = false;
 				copy.components.Add(clone);
 			}
-			return original is GameObject ? copy as T : copy.components.Find(c => c.GetType() == original.GetType()) as T;
+			return copy.GetComponent<T>();
 		}
 
 		public static void Destroy(GameObject obj) {
