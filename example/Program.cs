@@ -50,9 +50,8 @@ public class Program {
 		levelsScript.LEVEL = int.Parse(args[0]);
 		stagesScript.STAGE = int.Parse(args[1]);
 		foreach (string arg in args.Skip(2)) {
-			string[] size = arg.Split('x');
 			if (arg == "--handheld") SystemInfo.deviceType = DeviceType.Handheld;
-			else { Screen.width = int.Parse(size[0]); Screen.height = int.Parse(size[1]); }
+			else { string[] size = arg.Split('x'); Screen.width = int.Parse(size[0]); Screen.height = int.Parse(size[1]); }
 		}
 		Build();
 		Stopwatch clock = Stopwatch.StartNew();
@@ -67,8 +66,9 @@ public class Program {
 			if (level == "game") Build();
 			else if (level != null) return;
 			// A window opening changes the buttons.
-			if (now - shown >= 1 || buttons != string.Join(",", GUI.buttons)) {
-				buttons = string.Join(",", GUI.buttons);
+			string drawnButtons = string.Join(",", GUI.buttons);
+			if (now - shown >= 1 || buttons != drawnButtons) {
+				buttons = drawnButtons;
 				shown = now;
 				Console.WriteLine(plain(string.Join(" | ", GUI.drawn)) + "  words: " + string.Join(", ",
 					UnityEngine.Object.FindObjectsOfType<PrefabText>().Select(w => w.GetComponent<TextMesh>().text + " at " + w.transform.position.y.ToString("0"))));
