@@ -62,7 +62,7 @@ public class PrefabText : MonoBehaviour {
 
 	private void startGameOverTimer() {
 		if(gameOverTimer!=0) {
-			gameOverTimer -= Time.timeScale;
+			gameOverTimer -= Time.deltaTime;
 
 			if(gameOverTimer <= 0 ) {
 				gameScript.gameOverTimer = 1;

@@ -112,7 +112,7 @@ public class gameScript : MonoBehaviour
 		start_finishedTimer();
 		start_gameOverTimer();
 		
-		if (isPC && Input.anyKeyDown && !GAMEOVER) { 
+		if (isPC && Input.anyKeyDown && !GAMEOVER && !PAUSE) { 
 			fakeInput();
 			checkInput(); 
 		}
@@ -565,9 +565,9 @@ public class gameScript : MonoBehaviour
 	}
 	
 	void randomSort( string[] array ) { 
-		for (int i=0; i<array.Length/2; i++) { 
-			int j = UnityEngine.Random.Range(0,array.Length);
-			int j2 = UnityEngine.Random.Range(0,array.Length);
+		for (int i=0; i<array.Length; i++) { 
+			int j = i;
+			int j2 = UnityEngine.Random.Range(i,array.Length);
 			if (j != j2) {
 				string str = array[j];
 				array[j] = array[j2];
@@ -669,7 +669,9 @@ public class gameScript : MonoBehaviour
 			if (step == allWords.Length) {
 				System.Array.Clear (allWords, 0, allWords.Length);
 				step = 0; 
+				float speed = SPEED;
 				getWords();
+				SPEED = speed;
 			}
 		}
 	}

@@ -130,6 +130,8 @@ public class GameTests {
 		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PrefabFlash02>());
 		Assert.False(drawn("YOU LOSE"));
 		frames(1.1f);
+		Assert.False(drawn("YOU LOSE"));
+		frames(1.1f);
 		Assert.True(drawn("YOU LOSE") && drawn("Typing Speed: "));
 		Assert.Equal(1, count("banner shown"));
 	}
