@@ -61,8 +61,7 @@ public class gameScript : MonoBehaviour
 		SOUND = GetComponent<Sounds> ();
 		initStatics();
 		setTextColor();
-		isPC = SystemInfo.deviceType == DeviceType.Desktop ? 
-			    true : false;
+		isPC = SystemInfo.deviceType == DeviceType.Desktop;
 		openKeyboard();
 		getWords();
 		timer = timerValue;
@@ -484,14 +483,14 @@ public class gameScript : MonoBehaviour
 			(TextAsset)Resources.Load("text/boy_name", typeof(TextAsset));
 		TextAsset txt2 = 
 			(TextAsset)Resources.Load("text/girl_name", typeof(TextAsset));
-		string[] b1 = getWords( txt1 );
-		string[] b2 = getWords( txt2 );
-		allWords = new string[ b1.Length + b2.Length ];
+		string[] boyNames = getWords( txt1 );
+		string[] girlNames = getWords( txt2 );
+		allWords = new string[ boyNames.Length + girlNames.Length ];
 		for (int i = 0; i < allWords.Length; i++) { 
-			if (i < b1.Length) 
-				allWords[i] = b1[i];
+			if (i < boyNames.Length) 
+				allWords[i] = boyNames[i];
 			else 
-				allWords[i] = b2[i-b1.Length];
+				allWords[i] = girlNames[i-boyNames.Length];
 		}
 		randomSort( allWords );
 	}
@@ -549,29 +548,28 @@ public class gameScript : MonoBehaviour
 	}
 	
 	string[] getWords ( TextAsset textAsset ) {
-		string[] b = textAsset.text.Split( '\n' );
+		string[] lines = textAsset.text.Split( '\n' );
 		int percent = 20;
-		int length = b.Length / levelsScript.levels[levelsScript.LEVEL].stageCount;
+		int length = lines.Length / levelsScript.levels[levelsScript.LEVEL].stageCount;
 		int percentLength = (length * percent) / 100;
-		string[] b2 = new string[length+percentLength];
-		int adition = (stagesScript.STAGE-1)*length;
+		string[] stageWords = new string[length+percentLength];
+		int offset = (stagesScript.STAGE-1)*length;
 		for (int i=0; i<length+percentLength; i++) { 
 			if (i<length) 
-				b2[i] = b[i+adition]; 
+				stageWords[i] = lines[i+offset]; 
 			else 
-				b2[i] = b2[UnityEngine.Random.Range(0, length)];
+				stageWords[i] = stageWords[UnityEngine.Random.Range(0, length)];
 		}
-		return b2;
+		return stageWords;
 	}
 	
 	void randomSort( string[] array ) { 
 		for (int i=0; i<array.Length; i++) { 
-			int j = i;
-			int j2 = UnityEngine.Random.Range(i,array.Length);
-			if (j != j2) {
-				string str = array[j];
-				array[j] = array[j2];
-				array[j2] = str;
+			int j = UnityEngine.Random.Range(i,array.Length);
+			if (i != j) {
+				string str = array[i];
+				array[i] = array[j];
+				array[j] = str;
 			}
 		}
 	}
