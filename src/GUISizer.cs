@@ -14,10 +14,10 @@ public class GUISizer {
 	 
 	public static void BeginGUI () {
 		stack.Add(GUI.matrix);
-		Matrix4x4 input = new Matrix4x4();
+		Matrix4x4 matrix = new Matrix4x4();
 
-		float screenWidth = (float)Screen.width;
-		float screenHeight = (float)Screen.height;
+		float screenWidth = Screen.width;
+		float screenHeight = Screen.height;
 		float screenRatio = screenWidth / screenHeight;
 		
 		float scale = 1;
@@ -25,15 +25,15 @@ public class GUISizer {
 		
 		// Narrower screens fit the width: a 1080 by 2400 screen gives scale 1 and offset.y 240.
 		if (screenRatio < (WIDTH / HEIGHT)) {
-			scale = (float)Screen.width / WIDTH;
-			offset.y += ((float)Screen.height - (HEIGHT * scale)) * 0.5f;
+			scale = Screen.width / WIDTH;
+			offset.y += (Screen.height - (HEIGHT * scale)) * 0.5f;
 		} else {
-			scale = (float)Screen.height / HEIGHT;
-			offset.x += ((float)Screen.width - (WIDTH * scale)) * 0.5f;
+			scale = Screen.height / HEIGHT;
+			offset.x += (Screen.width - (WIDTH * scale)) * 0.5f;
 		}
 		
-		input.SetTRS(offset, Quaternion.identity, Vector3.one * scale);
-		GUI.matrix *= input;
+		matrix.SetTRS(offset, Quaternion.identity, Vector3.one * scale);
+		GUI.matrix *= matrix;
 	}
 	public static void EndGUI(){
 		GUI.matrix = stack[stack.Count - 1];
