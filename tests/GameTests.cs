@@ -9,7 +9,7 @@ using Xunit;
 // The engine's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job through the game scene as the example builds it, driven by frames, keys and buttons.
+// What the game does, each through the game scene as the example builds it, driven by frames, keys and buttons.
 public class GameTests {
 	StringWriter log = new StringWriter();
 
